@@ -3,7 +3,6 @@ using System.Web.Services;
 using System.Web.Services.Protocols;
 using System.Windows.Forms;
 using ADODB;
-using Helper.Common;
 using Brivato.DI.Core;
 using Brivato.Erp.PrintClient;
 

@@ -16,4 +16,8 @@ namespace Brivato.Erp.PrintClient
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "2.0.50727.1433")]
 	public delegate void GetAccountsCompletedEventHandler(object sender, GetAccountsCompletedEventArgs e);
 
+	public class GetAccountsCompletedEventArgs : System.EventArgs
+	{
+	}
+
 }
