@@ -64,7 +64,7 @@ namespace Brivato.Erp.PrintClient
                 if (!printers.Contains(printer)) clbPrinters.Items.Add(printer);
             }
             foreach (string printer in printers) clbPrinters.Items.Add(printer, true);
-            nudFrequency.Value = Math.Max(1, info.Frequency);
+            if (info.Frequency > 0) nudFrequency.Value = info.Frequency;
         }
 
         #region 事件
@@ -195,7 +195,7 @@ namespace Brivato.Erp.PrintClient
             this.lblFrequency.Name = "lblFrequency";
             this.lblFrequency.Text = "扫描频率(秒):";
             this.nudFrequency.Location = new System.Drawing.Point(90, 287);
-            this.nudFrequency.Maximum = new decimal(new int[] { 3600, 0, 0, 0 });
+            this.nudFrequency.Maximum = new decimal(new int[] { 86400, 0, 0, 0 });
             this.nudFrequency.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.nudFrequency.Name = "nudFrequency";
             this.nudFrequency.Size = new System.Drawing.Size(80, 21);

@@ -39,14 +39,15 @@ namespace Brivato.DI.Core
 
         public static string ToString(XmlDocument doc)
         {
-            StringBuilder sb = new StringBuilder();
+            MemoryStream ms = new MemoryStream();
             XmlWriterSettings settings = new XmlWriterSettings();
             settings.Indent = true;
-            using (XmlWriter writer = XmlWriter.Create(new StringWriter(sb), settings))
+            settings.Encoding = new UTF8Encoding(false);
+            using (XmlWriter writer = XmlWriter.Create(ms, settings))
             {
                 doc.Save(writer);
             }
-            return sb.ToString();
+            return Encoding.UTF8.GetString(ms.ToArray());
         }
     }
 }
