@@ -10,32 +10,23 @@ namespace ADODB
 
     public class Field
     {
-        public string Name { get; internal set; }
         public object Value { get; set; }
     }
 
     public class Fields
     {
-        internal List<string> names = new List<string>();
         internal Recordset owner;
 
-        public int Count
-        {
-            get { return names.Count; }
-        }
+        public int Count { get; private set; }
 
         public void Append(string name, DataTypeEnum type, int definedSize, FieldAttributeEnum attrib)
         {
-            names.Add(name);
+            Count++;
         }
 
-        public Field this[object index]
+        public Field this[int index]
         {
-            get
-            {
-                int i = index is int ? (int)index : names.IndexOf((string)index);
-                return (owner.pending ?? owner.rows[owner.position])[i];
-            }
+            get { return (owner.pending ?? owner.rows[owner.position])[index]; }
         }
     }
 
@@ -69,7 +60,7 @@ namespace ADODB
         public void AddNew()
         {
             pending = new Field[Fields.Count];
-            for (int i = 0; i < pending.Length; i++) pending[i] = new Field { Name = Fields.names[i] };
+            for (int i = 0; i < pending.Length; i++) pending[i] = new Field();
         }
 
         public void Update()
