@@ -50,9 +50,10 @@ namespace Brivato.Erp.PrintClient
             }
             foreach (NetworkInterface nic in NetworkInterface.GetAllNetworkInterfaces())
             {
-                if (nic.NetworkInterfaceType != NetworkInterfaceType.Loopback && nic.GetPhysicalAddress().GetAddressBytes().Length > 0)
+                byte[] mac = nic.GetPhysicalAddress().GetAddressBytes();
+                if (nic.NetworkInterfaceType != NetworkInterfaceType.Loopback && mac.Length > 0)
                 {
-                    txtComputerMac.Text = BitConverter.ToString(nic.GetPhysicalAddress().GetAddressBytes());
+                    txtComputerMac.Text = BitConverter.ToString(mac);
                     break;
                 }
             }

@@ -195,12 +195,10 @@ namespace SiteServer
 
         private Dictionary<string, string> FindJob(int docKey)
         {
-            foreach (string file in Directory.GetFiles(jobFolder, "*.job"))
-            {
-                Dictionary<string, string> job = ReadJob(file);
-                if (job["DocKey"] == docKey.ToString()) return job;
-            }
-            throw new Exception(string.Format("任务[{0}]不存在.", docKey));
+            // Every pending job got its key when the job list was read.
+            string file = docKeys.FirstOrDefault(p => p.Value == docKey).Key;
+            if (file == null || !File.Exists(file)) throw new Exception(string.Format("任务[{0}]不存在.", docKey));
+            return ReadJob(file);
         }
 
         private JToken GetData(int docKey)
@@ -251,9 +249,10 @@ namespace SiteServer
                 rsa.FromXmlString(key);
                 Console.WriteLine("公钥: " + rsa.ToXmlString(false));
             }
-            SiteServer server = new SiteServer(port, protocol, key, Path.GetFullPath(jobFolder));
+            jobFolder = Path.GetFullPath(jobFolder);
+            SiteServer server = new SiteServer(port, protocol, key, jobFolder);
             server.Start();
-            Console.WriteLine("帐套地址: http://127.0.0.1:{0}/  任务目录: {1}", port, Path.GetFullPath(jobFolder));
+            Console.WriteLine("帐套地址: http://127.0.0.1:{0}/  任务目录: {1}", port, jobFolder);
             Thread.Sleep(Timeout.Infinite);
         }
     }
