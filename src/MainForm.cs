@@ -146,7 +146,7 @@ namespace Brivato.Erp.PrintClient
                 tsComputerIP.Text = "IP: " + Cfg.Print.ComputerIP;
                 tsComputerUser.Text = "用户: " + Cfg.Print.ComputerUser;
                 listView.Items.Clear();
-                foreach (string printer in Cfg.Print.Printers)
+                if (Cfg.Print.Printers != null) foreach (string printer in Cfg.Print.Printers)
                 {
                     listView.Items.Add(new ListViewItem(printer, 0));
                 };
@@ -210,12 +210,13 @@ namespace Brivato.Erp.PrintClient
                 {
                     EventHandler e = (w, a) =>
                     {
+                        Report report = null;
                         try
                         {
                             ShowNotify();
                             DataSet ds = PrintHelper.ToPrnData(data.PrnData);
                             string xml = PrintHelper.ToFastReport(data.PrnStream);
-                            Report report = Report.FromString(xml);
+                            report = Report.FromString(xml);
                             report.PrintSettings.ShowDialog = false;
                             report.PrintSettings.Printer = data.Printer;
                             try
@@ -234,6 +235,7 @@ namespace Brivato.Erp.PrintClient
                         finally
                         {
                             HideNotify();
+                            if (report != null) report.Dispose();
                         }
                     };
                     DoInvoke(e, new object[2]);
@@ -245,10 +247,11 @@ namespace Brivato.Erp.PrintClient
                 {
                     EventHandler e = (w, a) =>
                     {
+                        IRMCom com = null;
                         try
                         {
                             ShowNotify();
-                            IRMCom com = new RMComClass();
+                            com = new RMComClass();
                             // The report must be initialised before its template is loaded, and
                             // data is loaded per table after the template.
                             com.InitReport(0);
@@ -258,9 +261,6 @@ namespace Brivato.Erp.PrintClient
                             // own table name, which the template's datasets refer to.
                             foreach (DataTable item in ds.Tables) com.LoadData(item.TableName, PrintHelper.TransToRecordSet(item));
                             com.PreviewReport();
-                            // Closed only on success; an exception skips CloseReport and goes
-                            // straight to PrintFail.
-                            com.CloseReport();
                             PrintOK(server, data);
                         }
                         catch (System.Exception ex)
@@ -270,6 +270,7 @@ namespace Brivato.Erp.PrintClient
                         finally
                         {
                             HideNotify();
+                            if (com != null) com.CloseReport();
                         }
                     };
                     DoInvoke(e, new object[2]);
@@ -278,16 +279,16 @@ namespace Brivato.Erp.PrintClient
                 {
                     EventHandler e = (w, a) =>
                     {
+                        IRMCom com = null;
                         try
                         {
                             ShowNotify();
-                            IRMCom com = new RMComClass();
+                            com = new RMComClass();
                             com.InitReport(0);
                             com.LoadFromStream(data.PrnStream);
                             DataSet ds = PrintHelper.ToPrnData(data.PrnData);
                             foreach (DataTable item in ds.Tables) com.LoadData(item.TableName, PrintHelper.TransToRecordSet(item));
                             com.PrintReport();
-                            com.CloseReport();
                             PrintOK(server, data);
                         }
                         catch (System.Exception ex)
@@ -297,6 +298,7 @@ namespace Brivato.Erp.PrintClient
                         finally
                         {
                             HideNotify();
+                            if (com != null) com.CloseReport();
                         }
                     };
                     DoInvoke(e, new object[2]);
@@ -400,11 +402,11 @@ namespace Brivato.Erp.PrintClient
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             base.OnFormClosed(e);
-            // Stops the host only if it is running; the handler is detached first so status events
-            // do not reach a disposed form.
+            // Stops the host only if it is running; the handler is detached in any state so status
+            // events do not reach a disposed form.
+            PrintHosting.StatusChanged -= PrintHosting_StatusChanged;
             if (PrintHosting.RunStatus == RunStatus.Running)
             {
-                PrintHosting.StatusChanged -= PrintHosting_StatusChanged;
                 PrintHosting.Stop();
             }
         }

@@ -127,7 +127,7 @@ namespace Brivato.Erp.PrintClient
             // order does not affect reading back.
             XmlHelper.AppendElement(doc, n1, "Frequency", info.Frequency.ToString());
             XmlElement n2 = XmlHelper.AppendElement(doc, n1, "Printer");
-            foreach (string s in info.Printers)
+            if (info.Printers != null) foreach (string s in info.Printers)
             {
                 XmlHelper.AppendElement(doc, n2, "Item", s);
             }

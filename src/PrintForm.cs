@@ -101,10 +101,10 @@ namespace Brivato.Erp.PrintClient
             if (!string.IsNullOrEmpty(reportName)) this.Text = "云端打印-" + reportName;
             
             #region 设置标准模板
-            // The window is brought forward before Show, so an unfocused background client can
+            // The window is shown, then brought forward, so an unfocused background client can
             // still raise the preview.
-            ActivateWindow(this.Handle);
             this.Show();
+            ActivateWindow(this.Handle);
 
             try
             {

@@ -43,7 +43,7 @@ namespace FastReport
         public string Printer { get; set; }
     }
 
-    public class Report
+    public class Report : System.ComponentModel.Component
     {
         private List<DataSet> data = new List<DataSet>();
         private string prepared;

@@ -64,6 +64,17 @@ namespace PrintClient.Tests
             Assert.Equal(new[] { "P1", "P2" }, Cfg.Print.Printers);
             Assert.Equal(3, Cfg.Print.Frequency);
             form.Dispose();
+
+            // A configuration without a Printer node starts the client and is saved as it is.
+            Util.Configure("<PrintConfig><PncGuid>g-3</PncGuid><Frequency>3</Frequency></PrintConfig>", null);
+            MainForm main = new MainForm();
+            main.Show();
+            Assert.Equal(RunStatus.Running, PrintHosting.RunStatus);
+            Util.FileMenu(main)["miExit"].PerformClick();
+            PrintClientInfo.WriteXml(Cfg.PrintConfigFile, Cfg.Print);
+            Cfg.Initialize();
+            Assert.Equal("g-3", Cfg.Print.PncGuid);
+            Assert.Empty(Cfg.Print.Printers);
         }
     }
 }
