@@ -313,12 +313,12 @@ namespace Brivato.Erp.PrintClient
         protected void PrintOK(PrintServer server, PrintDataInfo data)
         {
             SYS.Log.Info(String.Format("帐套[{0}], 任务号[{1}], 执行成功!", server.Site.SiteUrl, data.DocKey));
-            PrintResultInfo data1 = new PrintResultInfo();
-            data1.DocKey = data.DocKey;
-            data1.PrnDate = DateTime.Now;
-            data1.PrnMsg = "执行成功!";
-            data1.PrnStatus = "Y";
-            server.Feedback(data1);
+            PrintResultInfo result = new PrintResultInfo();
+            result.DocKey = data.DocKey;
+            result.PrnDate = DateTime.Now;
+            result.PrnMsg = "执行成功!";
+            result.PrnStatus = "Y";
+            server.Feedback(result);
         }
 
         /// <summary>
@@ -332,12 +332,12 @@ namespace Brivato.Erp.PrintClient
             for (; ex.InnerException != null; ex = ex.InnerException)
             {
             }
-            PrintResultInfo data1 = new PrintResultInfo();
-            data1.DocKey = data.DocKey;
-            data1.PrnDate = DateTime.Now;
-            data1.PrnMsg = "执行失败, 异常: " + ex.Message;
-            data1.PrnStatus = "N";
-            server.Feedback(data1);
+            PrintResultInfo result = new PrintResultInfo();
+            result.DocKey = data.DocKey;
+            result.PrnDate = DateTime.Now;
+            result.PrnMsg = "执行失败, 异常: " + ex.Message;
+            result.PrnStatus = "N";
+            server.Feedback(result);
         }
 
         /// <summary>
