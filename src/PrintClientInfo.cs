@@ -116,20 +116,20 @@ namespace Brivato.Erp.PrintClient
         {
             XmlDocument doc = new XmlDocument();
             XmlHelper.AppendXmlDeclaration(doc);
-            XmlElement n1 = XmlHelper.AppendMainElement(doc, "PrintConfig");
-            XmlHelper.AppendElement(doc, n1, "PncGuid", info.PncGuid);
-            XmlHelper.AppendElement(doc, n1, "PncName", info.PncName);
-            XmlHelper.AppendElement(doc, n1, "ComputerName", info.ComputerName);
-            XmlHelper.AppendElement(doc, n1, "ComputerUser", info.ComputerUser);
-            XmlHelper.AppendElement(doc, n1, "ComputerIP", info.ComputerIP);
-            XmlHelper.AppendElement(doc, n1, "ComputerMac", info.ComputerMac);
+            XmlElement eleMain = XmlHelper.AppendMainElement(doc, "PrintConfig");
+            XmlHelper.AppendElement(doc, eleMain, "PncGuid", info.PncGuid);
+            XmlHelper.AppendElement(doc, eleMain, "PncName", info.PncName);
+            XmlHelper.AppendElement(doc, eleMain, "ComputerName", info.ComputerName);
+            XmlHelper.AppendElement(doc, eleMain, "ComputerUser", info.ComputerUser);
+            XmlHelper.AppendElement(doc, eleMain, "ComputerIP", info.ComputerIP);
+            XmlHelper.AppendElement(doc, eleMain, "ComputerMac", info.ComputerMac);
             // Frequency is written before Printer, but ReadXml looks nodes up by path, so element
             // order does not affect reading back.
-            XmlHelper.AppendElement(doc, n1, "Frequency", info.Frequency.ToString());
-            XmlElement n2 = XmlHelper.AppendElement(doc, n1, "Printer");
+            XmlHelper.AppendElement(doc, eleMain, "Frequency", info.Frequency.ToString());
+            XmlElement elePrinter = XmlHelper.AppendElement(doc, eleMain, "Printer");
             if (info.Printers != null) foreach (string s in info.Printers)
             {
-                XmlHelper.AppendElement(doc, n2, "Item", s);
+                XmlHelper.AppendElement(doc, elePrinter, "Item", s);
             }
             string content = XmlHelper.ToString(doc);
             // The old file is deleted before the write, so a failure in WriteAllText leaves no
