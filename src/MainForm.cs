@@ -166,7 +166,7 @@ namespace Brivato.Erp.PrintClient
             {
                 if (Helper.Equals(data.PrnMode, "Preview"))
                 {
-                    EventHandler e = (w, a) =>
+                    EventHandler handler = (w, a) =>
                     {
                         // Every path ends in exactly one PrintOK or PrintFail, so the site always
                         // gets one result per job, and the tray icon is reset in finally.
@@ -204,11 +204,11 @@ namespace Brivato.Erp.PrintClient
                     };
                     // Runs the job on the UI thread; Invoke blocks the caller until rendering and
                     // feedback finish, so jobs are handled one at a time.
-                    DoInvoke(e, new object[2]);
+                    DoInvoke(handler, new object[2]);
                 }
                 else if (Helper.Equals(data.PrnMode, "Print"))
                 {
-                    EventHandler e = (w, a) =>
+                    EventHandler handler = (w, a) =>
                     {
                         Report report = null;
                         try
@@ -238,14 +238,14 @@ namespace Brivato.Erp.PrintClient
                             if (report != null) report.Dispose();
                         }
                     };
-                    DoInvoke(e, new object[2]);
+                    DoInvoke(handler, new object[2]);
                 }
             }
             if (Helper.Equals(data.PrnStyle, "R"))
             {
                 if (Helper.Equals(data.PrnMode, "Preview"))
                 {
-                    EventHandler e = (w, a) =>
+                    EventHandler handler = (w, a) =>
                     {
                         IRMCom com = null;
                         try
@@ -273,11 +273,11 @@ namespace Brivato.Erp.PrintClient
                             if (com != null) com.CloseReport();
                         }
                     };
-                    DoInvoke(e, new object[2]);
+                    DoInvoke(handler, new object[2]);
                 }
                 else if (Helper.Equals(data.PrnMode, "Print"))
                 {
-                    EventHandler e = (w, a) =>
+                    EventHandler handler = (w, a) =>
                     {
                         IRMCom com = null;
                         try
@@ -301,7 +301,7 @@ namespace Brivato.Erp.PrintClient
                             if (com != null) com.CloseReport();
                         }
                     };
-                    DoInvoke(e, new object[2]);
+                    DoInvoke(handler, new object[2]);
                 }
             }
         }
